@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class LevelSelection : MonoBehaviour
+{
+		public Sprite newImage;
+		public int totalLevels;
+		public AudioClip clicked;
+		public Button[] levelButton;
+
+		private int openModes;
+		private int unlockedLevels;
+
+		public GameObject loading;
+
+
+		void Start ()
+		{
+		
+		Debug.Log(unlockedLevels);
+	
+		}
+
+
+		void Update ()
+		{
+		
+		}
+
+		public void OpenLevel (int a)
+		{
+			
+		loading.SetActive(true);
+		// a is a scene build index; the loading overlay shows before the switch.
+		Application.LoadLevel(a);
+	
+	}
+
+	
+
+
+
+}
