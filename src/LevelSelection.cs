@@ -15,7 +15,7 @@ public class LevelSelection : MonoBehaviour
 
 		void Start ()
 		{
-		
+		unlockedLevels = PlayerPrefs.GetInt("unlockedLevels");
 		Debug.Log(unlockedLevels);
 	
 		}

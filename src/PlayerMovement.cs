@@ -44,7 +44,7 @@ public class PlayerMovement : MonoBehaviour {
 	{
 		// The public attack flag reaches the animator every physics step.
 		anim.SetBool ("attack", attack);
-		if (Mathf.Abs (vertical) != 0.1f || Mathf.Abs (horizontal) > 0.1f) {
+		if (Mathf.Abs (vertical) > 0.1f || Mathf.Abs (horizontal) > 0.1f) {
 			Rotating (horizontal, vertical);
 			// Speed eases toward 5.5 over speedDampTime but drops to 0 at once.
 			anim.SetFloat ("speed", 5.5f, speedDampTime, Time.deltaTime);
