@@ -131,7 +131,7 @@ public static class Program
 						script.GetType().GetMethod(a[1]).Invoke(script, a.Length > 2 ? new object[] { int.Parse(a[2]) } : null);
 						break;
 					case "wait":
-						for (int frames = (int)Math.Round(float.Parse(a[1]) * 60f); frames > 0; frames--) Engine.Frame();
+						Wait(float.Parse(a[1]));
 						continue;
 					case "joystick":
 						Find("Joystick").GetComponent<EasyJoystick>().JoystickValue = new Vector2(float.Parse(a[1]), float.Parse(a[2]));
@@ -179,6 +179,12 @@ public static class Program
 			}
 			Engine.Frame();
 		}
+	}
+
+	// Runs frames for that many real seconds.
+	public static void Wait(float seconds)
+	{
+		for (int frames = (int)Math.Round(seconds * 60f); frames > 0; frames--) Engine.Frame();
 	}
 
 	static GameObject Find(string name) => GameObject.Find(name) ?? throw new ArgumentException("no object " + name);

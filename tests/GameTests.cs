@@ -21,11 +21,6 @@ public class GameTests
 	static T Get<T>(string name) => Obj(name).GetComponent<T>();
 	static int Pref(string key) => PlayerPrefs.GetInt(key);
 
-	static void Frames(float seconds)
-	{
-		for (int i = (int)Math.Round(seconds * 60f); i > 0; i--) Engine.Frame();
-	}
-
 	static UIScript Level(int scene, bool play = true)
 	{
 		Program.Load(scene);
@@ -127,7 +122,7 @@ public class GameTests
 	{
 		var ui = Level(5);
 		ClearEnemies();
-		Frames(3f);
+		Program.Wait(3f);
 		ui.BtnLevels();
 		Assert.Equal("5", Log(Engine.Frame).Trim());
 		Get<LevelSelection>("Levels").OpenLevel(7);
@@ -146,16 +141,16 @@ public class GameTests
 		ui.BtnOk();
 		Assert.Equal(1.2f, Time.timeScale);
 		Assert.Null(Obj("Objective"));
-		Frames(1f);
+		Program.Wait(1f);
 		Assert.Equal("18", Get<Text>("TimeText").text);
 		ClearEnemies();
 		Engine.Frame();
 		Assert.Null(Obj("Joystick"));
 		Assert.NotNull(Obj("DeadCamera"));
 		Assert.Equal(200, Pref("totalScore"));
-		Frames(2f);
+		Program.Wait(2f);
 		Assert.Null(Obj("SuccessDialog"));
-		Frames(0.6f);
+		Program.Wait(0.6f);
 		Assert.NotNull(Obj("SuccessDialog"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(200, Pref("totalScore"));
@@ -166,17 +161,17 @@ public class GameTests
 	public void LevelFailsOnTimeOutOrLowHealthAndOnlyOneEndWins()
 	{
 		Level(3);
-		Frames(16.5f);
+		Program.Wait(16.5f);
 		Assert.Null(Obj("FailedDialog"));
-		Frames(0.5f);
+		Program.Wait(0.5f);
 		Assert.NotNull(Obj("FailedDialog"));
 		Assert.Equal(0f, Time.timeScale);
 
 		var ui = Level(4);
 		Get<Slider>("HealthSlider").value = 0.5f;
-		Frames(2f);
+		Program.Wait(2f);
 		Assert.Null(Obj("FailedDialog"));
-		Frames(1f);
+		Program.Wait(1f);
 		Assert.NotNull(Obj("FailedDialog"));
 		ui.Dia_Success();
 		Assert.Null(Obj("SuccessDialog"));
@@ -254,12 +249,12 @@ public class GameTests
 		Level(3);
 		var joystick = Get<EasyJoystick>("Joystick");
 		var animator = Get<Animator>("Player");
-		Frames(1f);
+		Program.Wait(1f);
 		Assert.Equal(0f, animator.GetFloat("speed"));
 		joystick.JoystickValue = new Vector2(50f, 0f);
 		Engine.Frame();
 		Assert.InRange(animator.GetFloat("speed"), 0.1f, 5f);
-		Frames(1f);
+		Program.Wait(1f);
 		Assert.Equal(5.5f, animator.GetFloat("speed"), 2);
 		joystick.JoystickValue = new Vector2(0f, 0f);
 		Get<PlayerMovement>("Player").attack = true;
@@ -292,7 +287,7 @@ public class GameTests
 		Engine.Frame();
 		Press(700f, 80f);
 		Assert.Equal(0, Pref("attacking"));
-		Frames(0.4f);
+		Program.Wait(0.4f);
 		Press(700f, 80f);
 		Assert.Equal(1, Pref("attacking"));
 
@@ -310,10 +305,10 @@ public class GameTests
 	public void FriendRunsToThePlayerAndStopsNearIt()
 	{
 		Level(3);
-		Frames(0.2f);
+		Program.Wait(0.2f);
 		Assert.True(Get<Animation>("Friend").IsPlaying("run"));
 		Assert.InRange(Obj("Friend").transform.position.x, 8f, 9.9f);
-		Frames(3f);
+		Program.Wait(3f);
 		Assert.True(Get<Animation>("Friend").IsPlaying("idle1"));
 		Assert.True(Get<NavMeshAgent>("Friend").isStopped);
 		Assert.InRange(Obj("Friend").transform.position.x, 1.9f, 2f);
@@ -325,7 +320,7 @@ public class GameTests
 		Level(3);
 		Engine.Frame();
 		Obj("Player").transform.position = new Vector3(-20f, 0f, 0f);
-		Frames(0.5f);
+		Program.Wait(0.5f);
 		Assert.True(Get<Animation>("Friend").IsPlaying("run"));
 		Assert.Equal(0f, Get<NavMeshAgent>("Friend").destination.Value.x);
 	}
@@ -337,7 +332,7 @@ public class GameTests
 		var camera = Obj("MainCamera").transform;
 		Obj("Player").transform.position = new Vector3(5f, 0f, 0f);
 		camera.eulerAngles = new Vector3(0f, 90f, 0f);
-		Frames(1f);
+		Program.Wait(1f);
 		Assert.Equal(-5f, camera.position.x, 2);
 		Assert.Equal(0f, camera.position.z, 2);
 		Assert.InRange(camera.position.y, 5.1f, 6f);
@@ -359,12 +354,12 @@ public class GameTests
 	public void WooshSoundsPlayLateAndGoAtOneSecond()
 	{
 		Level(3);
-		Frames(0.3f);
+		Program.Wait(0.3f);
 		Assert.False(Get<AudioSource>("Woosh").isPlaying);
 		Assert.True(Get<AudioSource>("Woosh2").isPlaying);
-		Frames(0.2f);
+		Program.Wait(0.2f);
 		Assert.True(Get<AudioSource>("Woosh").isPlaying);
-		Frames(0.4f);
+		Program.Wait(0.4f);
 		Assert.Null(Obj("Woosh"));
 		Assert.Null(Obj("Woosh2"));
 	}
