@@ -130,8 +130,8 @@ public class UIScript : MonoBehaviour
 
 
 		
-			 PlayerPrefs.SetInt("totalScore",PlayerPrefs.GetInt("totalScore")+score);
 			score = 500;
+			 PlayerPrefs.SetInt("totalScore",PlayerPrefs.GetInt("totalScore")+score);
 		
 
 
@@ -207,7 +207,7 @@ public class UIScript : MonoBehaviour
 		public void Btn_Resume ()
 		{
 				isGamePuased = false;
-				Time.timeScale = 1;
+				Time.timeScale = 1.2f;
 				dia_pause.SetActive (false);
 				DeactiveActiveAll (true);
 		}

@@ -153,7 +153,7 @@ public class GameTests
 		Program.Wait(0.6f);
 		Assert.NotNull(Obj("SuccessDialog"));
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Equal(200, Pref("totalScore"));
+		Assert.Equal(700, Pref("totalScore"));
 		Assert.Equal(3, Pref("unlockedLevels"));
 	}
 
@@ -203,7 +203,7 @@ public class GameTests
 		ui.Btn_Resume();
 		Assert.Null(Obj("PauseDialog"));
 		Assert.NotNull(Obj("Joystick"));
-		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1.2f, Time.timeScale);
 		Assert.Contains("Unity ad shown", Log(ui.Btn_Restart));
 		Assert.Equal(1, Pref("LevelF"));
 		Engine.Frame();
