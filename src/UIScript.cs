@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Security.Policy;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
@@ -20,7 +19,7 @@ public class UIScript : MonoBehaviour
 		public int xTruck;
 		public GameObject[] activeVehicle;
 		private int score;
-		private int gameTime;
+		private int shownTime;
 
 		public Text timeText;
 		public Text ScoreText;
@@ -43,7 +42,7 @@ public class UIScript : MonoBehaviour
 		/// </summary>
 		public static bool isGameStart;
 		public static bool isGameOver;
-		public static bool isGamePuased;
+		public static bool isGamePaused;
 		public bool checktotalscore;
 		// Use this for initialization
 		void Start ()
@@ -61,7 +60,7 @@ public class UIScript : MonoBehaviour
 			// Needs an object tagged HealthSlider carrying a Slider.
 			sliderobj = GameObject.FindGameObjectWithTag ("HealthSlider");
 			slider = GameObject.FindGameObjectWithTag ("HealthSlider").GetComponent<Slider> ();
-			isGamePuased = false;
+			isGamePaused = false;
 			isGameOver = false;
 			isGameStart = true;
 			objective.SetActive (true);
@@ -90,14 +89,14 @@ public class UIScript : MonoBehaviour
 								scoreCheck = true;
 						}
 				}
-				mainTimeText.text = gameTime.ToString ();
-				timeText.text = gameTime.ToString ();
+				mainTimeText.text = shownTime.ToString ();
+				timeText.text = shownTime.ToString ();
 				ScoreText.text = PlayerPrefs.GetInt ("totalScore").ToString ();
-				timeText2.text = gameTime.ToString ();
+				timeText2.text = shownTime.ToString ();
 
 				// Display lags one frame and truncates; 19.7 seconds left shows 19.
-				gameTime = (int)gametime;
-		if (!isGamePuased && !isGameOver && isGameStart) {
+				shownTime = (int)gametime;
+		if (!isGamePaused && !isGameOver && isGameStart) {
 			// Counts down scaled time, so it stops while paused and runs 1.2x after BtnOk.
 			if (gametime >= 0f) {
 				gametime -= Time.deltaTime;
@@ -112,7 +111,7 @@ public class UIScript : MonoBehaviour
 		{
 			
 		
-		if (!isGamePuased && !isGameOver && isGameStart) {
+		if (!isGamePaused && !isGameOver && isGameStart) {
 			// Scenes up to 15 store their build index in unlockedLevels; later ones store index
 			// minus 15 in unlockedLevels2, so scene 18 stores 3. Values only rise.
 			if (Application.loadedLevel<16 && PlayerPrefs.GetInt ("unlockedLevels")<(Application.loadedLevel))
@@ -144,7 +143,7 @@ public class UIScript : MonoBehaviour
 		{
 				
 
-		if (!isGamePuased && !isGameOver && isGameStart) {
+		if (!isGamePaused && !isGameOver && isGameStart) {
 						
 			Time.timeScale = 0;
 						isGameOver = true;
@@ -160,8 +159,8 @@ public class UIScript : MonoBehaviour
 		public void Dia_Paused ()
 		{
 		AdsTest._HideAdMobBanner(false);
-		if (!isGamePuased && !isGameOver && isGameStart) {
-			isGamePuased = true;
+		if (!isGamePaused && !isGameOver && isGameStart) {
+			isGamePaused = true;
 			Time.timeScale = 0;
 			dia_pause.SetActive (true);
 
@@ -206,7 +205,7 @@ public class UIScript : MonoBehaviour
 
 		public void Btn_Resume ()
 		{
-				isGamePuased = false;
+				isGamePaused = false;
 				Time.timeScale = 1.2f;
 				dia_pause.SetActive (false);
 				DeactiveActiveAll (true);
