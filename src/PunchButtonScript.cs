@@ -32,7 +32,7 @@ public class PunchButtonScript : MonoBehaviour {
 	void EditorInputController(){
 		// The screen position is used directly as a 2D world point, so the Punch collider must lie
 		// in those coordinates.
-		hit = Physics2D.Raycast ((Vector2)Input.mousePosition, Vector2.zero);
+		hit = Physics2D.Raycast (Input.mousePosition, Vector2.zero);
 		// Cooldown: a punch is accepted once tdelay falls below 0.1, so delayAfterHit 0.5 allows
 		// one about every 0.4 s. attacking in PlayerPrefs carries the punch state as 1 or 0.
 		if (Input.GetMouseButtonDown(0) && tdelay < 0.1f && hit && hit.collider.name == "Punch" ){
